@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SplashAudioTrigger : MonoBehaviour
+{
+    public void PlayLogoInSound()
+    {
+        AudioManager.Instance.PlayLogoInSound();
+
+    }
+}
