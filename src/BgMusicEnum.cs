@@ -1,0 +1,5 @@
+public enum BgMusicEnum
+{
+    MainMenu,
+    CarSiren
+}

@@ -1,0 +1,7 @@
+public enum CoinAwardEnum
+{
+    Error,
+    PurchaseCompleted,
+    VideoCompeted,
+    HintsBought
+}
