@@ -16,7 +16,7 @@ public class Host
 {
     public const float FrameTime = 1 / 30f;
     public const string Help = @"Commands, one a line:
-  press TARGET.METHOD [ARG]  a button: TARGET is a component type or an object's name (SetActive too)
+  press TARGET.METHOD [ARG]  a button: TARGET is an object's name (SetActive too) or a component type (the topmost)
   tap NAME[#N] | tap X Y     tap a world object, or a world point
   drag NAME[#N] TARGET[#N] | drag NAME[#N] X Y   drag an object to another object or a world point
   back                       the back key
@@ -82,7 +82,7 @@ public class Host
         string name = target.Substring(0, dot), method = target.Substring(dot + 1);
         var named = Transforms().Concat(Object.FindObjectsOfType<Transform>(true).Where(t => !t.gameObject.activeInHierarchy)).Where(t => t.name == name);
         var candidates = named.SelectMany(t => new object[] { t.gameObject }.Concat(Components(t.gameObject)))
-            .Concat(Object.FindObjectsOfType<Component>().Where(c => c.GetType().Name == name));
+            .Concat(Transforms().SelectMany(t => Components(t.gameObject)).Where(c => c.GetType().Name == name).Reverse());
         foreach (var candidate in candidates)
         {
             var m = candidate.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1));
@@ -177,7 +177,8 @@ public class Host
             screen.Append(' ', 2 * depth).Append(t.name).Append(same.Count > 1 ? "#" + same.IndexOf(t) : "").AppendLine(Shows(t));
         }
         var music = AudioManager.Instance.musicSource;
-        screen.Append($"[coins {MainMenuCotrol.totalCoins} | hints {MainMenuCotrol.numberOfHints} | music {(music.isPlaying ? music.clip.name : "none")}{(music.mute ? " (muted)" : "")} | camera {Camera.main.transform.position} size {Camera.main.orthographicSize:0.##}]");
+        var sound = AudioManager.Instance.effectsSource.lastOneShot;
+        screen.Append($"[coins {MainMenuCotrol.totalCoins} | hints {MainMenuCotrol.numberOfHints} | music {(music.isPlaying ? music.clip.name : "none")}{(music.mute ? " (muted)" : "")} | last sound {sound?.name ?? "none"} | camera {Camera.main.transform.position} size {Camera.main.orthographicSize:0.##}]");
         return screen.ToString();
     }
 
@@ -198,6 +199,7 @@ public class Host
         if (sprite == null || !sprite.enabled || sprite.sprite == null) return null;
         var s = sprite.sprite;
         var cut = s.rect.width != s.texture.width || s.rect.height != s.texture.height ? " rect " + s.rect : "";
-        return $" [{s.name}{cut}] at {(Vector2)t.position} size {(Vector2)sprite.bounds.size}";
+        var glow = t.GetComponent<SpriteGlow.SpriteGlowEffect>() != null ? " glowing" : "";
+        return $" [{s.name}{cut}] at {(Vector2)t.position} size {(Vector2)sprite.bounds.size}{glow}";
     }
 }

@@ -1079,6 +1079,7 @@ public class MainMenuCotrol : MonoBehaviour
 		if (totalCoins >= priceToFinishAnalysis)
 		{
 			RemoveCoins(priceToFinishAnalysis);
+			CancelInvoke("TimerTick");
 			FinishAnalyse();
 		}
 		else
