@@ -149,6 +149,7 @@ public class ScenesControl : MonoBehaviour
             StartCoroutine(WaitForPoliceCar());
         }
         missCounter = 0;
+        hintActive = false;
         myBgMusic = activeScene.myBgMusic;
 
         Zoom.ResetCamSize();

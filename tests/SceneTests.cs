@@ -169,6 +169,19 @@ public class SceneTests
     }
 
     [Fact]
+    public void AHintLeftUnusedWhenLeavingASceneDoesNotBlockTheNextOne()
+    {
+        var host = Play.Start(Play.Returning());
+        Play.ToSearch(host);
+        host.Run("press MainMenuCotrol.UseHintGame");
+        host.Run("press ScenesControl.GoHome");
+        Play.ToSearch(host);
+        host.Run("press MainMenuCotrol.UseHintGame");
+        Assert.Equal(3, MainMenuCotrol.numberOfHints);
+        Assert.Single(Object.FindObjectsOfType<SpriteGlow.SpriteGlowEffect>());
+    }
+
+    [Fact]
     public void ZoomAndPanMoveTheCameraWithoutTakingThePanForATapAndHomeResetsIt()
     {
         var host = Play.Start(Play.Returning());
