@@ -79,6 +79,17 @@ public static class Play
         return new Vector2(preview.x + (sprite.rect.x + sprite.rect.width / 2) / 100, preview.y + (sprite.rect.y + sprite.rect.height / 2) / 100);
     }
 
+    /// <summary>What the game prints while the commands run.</summary>
+    public static string Printed(Host host, params string[] commands)
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try { foreach (var command in commands) host.Run(command); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
     /// <summary>The names on the item buttons.</summary>
     public static string[] Listed => Scenes.itemButtons.Where(b => b.gameObject.activeSelf).Select(b => Scenes.itemButtonDisplays[Scenes.itemButtons.IndexOf(b)].text).ToArray();
 }

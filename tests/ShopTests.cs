@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -64,13 +62,7 @@ public class ShopTests
     [Fact]
     public void RestorePurchasesSaysItIsNotSupportedHere()
     {
-        var host = Play.Start(Play.Returning());
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try { host.Run("press Purchaser.RestorePurchases"); }
-        finally { Console.SetOut(console); }
-        Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = LinuxPlayer", output.ToString());
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = LinuxPlayer", Play.Printed(Play.Start(Play.Returning()), "press Purchaser.RestorePurchases"));
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -142,20 +141,10 @@ public class StartTests
     [Fact]
     public void LinksOpenTheirPages()
     {
-        var host = Play.Start(Play.Returning());
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            host.Run("press MainMenuCotrol.OpenFacebook");
-            host.Run("press MainMenuCotrol.OpenPrivacy");
-            host.Run("press MainMenuCotrol.MoreGames");
-        }
-        finally { Console.SetOut(console); }
-        Assert.Contains("OpenURL: https://www.facebook.com/examplegamestudio/", output.ToString());
-        Assert.Contains("OpenURL: https://sites.google.com/site/examplestudioprivacy/", output.ToString());
-        Assert.Contains("Store page: more games", output.ToString());
+        var output = Play.Printed(Play.Start(Play.Returning()), "press MainMenuCotrol.OpenFacebook", "press MainMenuCotrol.OpenPrivacy", "press MainMenuCotrol.MoreGames");
+        Assert.Contains("OpenURL: https://www.facebook.com/examplegamestudio/", output);
+        Assert.Contains("OpenURL: https://sites.google.com/site/examplestudioprivacy/", output);
+        Assert.Contains("Store page: more games", output);
     }
 
     [Fact]
