@@ -242,7 +242,7 @@ namespace UnityEngine
         {
             for (var t = to.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (t.Namespace != null || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (t.Namespace != null || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(to, MapValue(f.GetValue(from), map));
         }
 
@@ -260,7 +260,7 @@ namespace UnityEngine
                     var newList = (IList)Activator.CreateInstance(value.GetType());
                     foreach (var item in list) newList.Add(MapValue(item, map));
                     return newList;
-                case not null when value.GetType().IsClass && value.GetType().IsSerializable && value.GetType().Namespace == null:
+                case not null when value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Namespace == null:
                     var instance = Activator.CreateInstance(value.GetType());
                     CopyFields(value, instance, map);
                     return instance;
