@@ -56,14 +56,16 @@ public class StartTests
         Assert.Equal(startsAfter, PlayerPrefs.GetInt("noOfStarts"));
     }
 
-    [Fact]
-    public void RateRecordsRatedAndShowsTheDailyReward()
+    [Theory]
+    [InlineData("Rate", true)]
+    [InlineData("RateApp", false)]
+    public void RatingRecordsRatedAndClosesTheRateMenu(string button, bool dailyRewardAfter)
     {
         var host = Play.Start(Play.Prefs(("firstStartEver", 1), ("noOfStarts", 3)));
-        host.Run("press MainMenuCotrol.Rate");
+        host.Run("press MainMenuCotrol." + button);
         Assert.False(Play.Menu.rateMenu.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("rated"));
-        Assert.True(Play.Menu.dailyRewardPanel.activeSelf);
+        Assert.Equal(dailyRewardAfter, Play.Menu.dailyRewardPanel.activeSelf);
     }
 
     [Theory]

@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
     }
 
     public class Camera : Behaviour
@@ -91,7 +90,7 @@ namespace UnityEngine
                 }
                 if (enter > exit || enter >= nearest || half.x == 0 || half.y == 0) continue;
                 nearest = enter;
-                hitInfo = new RaycastHit { collider = box, point = ray.origin + ray.direction * enter, distance = enter };
+                hitInfo = new RaycastHit { collider = box, point = ray.origin + ray.direction * enter };
             }
             return hitInfo.collider != null;
         }
