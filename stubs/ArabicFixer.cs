@@ -1,6 +1,8 @@
 // A small working replacement for ArabicSupport's ArabicFixer (not its code): Arabic letters become their joined
 // presentation forms (isolated, final, initial, medial; lam-alef ligatures), harakat are kept when showTashkeel is
-// true, and each line is reversed for left-to-right display with runs of Latin letters and digits kept in reading order.
+// true, and each line is reversed for left-to-right display, harakat staying after their letters, with runs of Latin
+// letters and digits kept in reading order.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
@@ -59,15 +61,18 @@ namespace ArabicSupport
 
         static string Reverse(string line)
         {
-            var reversed = line.Reverse().ToArray();
-            for (int start = 0; start < reversed.Length; start++)
+            var clusters = new List<string>();
+            foreach (char c in line)
+                if (IsHaraka(c) && clusters.Count > 0) clusters[^1] += c; else clusters.Add(c.ToString());
+            clusters.Reverse();
+            for (int start = 0; start < clusters.Count; start++)
             {
                 int end = start;
-                while (end < reversed.Length && char.IsAsciiLetterOrDigit(reversed[end])) end++;
-                System.Array.Reverse(reversed, start, end - start);
+                while (end < clusters.Count && char.IsAsciiLetterOrDigit(clusters[end][0])) end++;
+                clusters.Reverse(start, end - start);
                 start = end;
             }
-            return new string(reversed);
+            return string.Concat(clusters);
         }
     }
 }
