@@ -150,6 +150,7 @@ public class ScenesControl : MonoBehaviour
         }
         missCounter = 0;
         hintActive = false;
+        CancelInvoke("TimerTick");
         myBgMusic = activeScene.myBgMusic;
 
         Zoom.ResetCamSize();

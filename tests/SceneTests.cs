@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -169,13 +170,19 @@ public class SceneTests
     }
 
     [Fact]
-    public void AHintLeftUnusedWhenLeavingASceneDoesNotBlockTheNextOne()
+    public void LeavingASceneWithTheBackKeyLeavesNoHintOrTimerRunningIntoTheNextVisit()
     {
         var host = Play.Start(Play.Returning());
         Play.ToSearch(host);
         host.Run("press MainMenuCotrol.UseHintGame");
-        host.Run("press ScenesControl.GoHome");
+        host.Run("back");
+        Assert.False(Play.Menu.newZoomTutorial);
+        host.Run("back");
+        Assert.True(Play.Menu.sceneSelectionMenu.activeSelf);
         Play.ToSearch(host);
+        var start = TimeSpan.ParseExact(Play.Scenes.timerDisplay.text, @"mm\:ss", null);
+        host.Run("wait 10");
+        Assert.Equal(start + TimeSpan.FromSeconds(10), TimeSpan.ParseExact(Play.Scenes.timerDisplay.text, @"mm\:ss", null));
         host.Run("press MainMenuCotrol.UseHintGame");
         Assert.Equal(3, MainMenuCotrol.numberOfHints);
         Assert.Single(Object.FindObjectsOfType<SpriteGlow.SpriteGlowEffect>());
