@@ -49,13 +49,18 @@ public static class Play
     public static ScenesControl Scenes => Menu.gameMenu.GetComponent<ScenesControl>();
     public static string LastSound => AudioManager.Instance.effectsSource.lastOneShot?.name;
 
-    /// <summary>Enters scene 0, reads the intro, waits out the police car and drags every puzzle piece to its place.</summary>
-    public static void ToSearch(Host host)
+    /// <summary>Enters scene 0, continues after its intro and waits out the police car.</summary>
+    public static void ToPuzzle(Host host)
     {
         host.Run("press MainMenuCotrol.SelectScene 0");
-        host.Run("wait 8");
         host.Run("press MainMenuCotrol.ContinueAfterIntro");
         host.Run("wait 4");
+    }
+
+    /// <summary>Goes to the puzzle and drags every piece to its place.</summary>
+    public static void ToSearch(Host host)
+    {
+        ToPuzzle(host);
         SolvePuzzle(host);
         host.Run("wait 1");
     }

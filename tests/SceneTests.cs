@@ -39,9 +39,7 @@ public class SceneTests
     public void PuzzlePiecesSnapOnlyNearTheirPlaceAndTheWholePuzzleStartsTheSearch()
     {
         var host = Play.Start(Play.Returning());
-        host.Run("press MainMenuCotrol.SelectScene 0");
-        host.Run("press MainMenuCotrol.ContinueAfterIntro");
-        host.Run("wait 4");
+        Play.ToPuzzle(host);
         var piece = Object.FindObjectsOfType<PuzzleDragScript>()[0];
         var home = Play.Home(piece);
         host.Run(System.FormattableString.Invariant($"drag Piece(Clone)#0 {home.x + 0.6f} {home.y}"));
@@ -63,9 +61,7 @@ public class SceneTests
     public void PuzzleHintSpendsAHintAndMovesAPieceHomeOrWithoutHintsOpensTheHintShop()
     {
         var host = Play.Start(Play.Returning(("numberOfHints", 1)));
-        host.Run("press MainMenuCotrol.SelectScene 0");
-        host.Run("press MainMenuCotrol.ContinueAfterIntro");
-        host.Run("wait 4");
+        Play.ToPuzzle(host);
         host.Run("press PuzzleGenerator.UseHintForPuzzle");
         host.Run("wait 2");
         Assert.Equal(0, PlayerPrefs.GetInt("numberOfHints"));

@@ -128,9 +128,7 @@ public class StartTests
         host.Run("back");
         Assert.False(Play.Menu.shopPanel.activeSelf);
         Assert.Equal("Click", Play.LastSound);
-        host.Run("press MainMenuCotrol.SelectScene 0");
-        host.Run("press MainMenuCotrol.ContinueAfterIntro");
-        host.Run("wait 4");
+        Play.ToPuzzle(host);
         host.Run("back");
         Assert.True(Play.Menu.sceneSelectionMenu.activeSelf);
         Assert.False(Play.Menu.gameMenu.activeSelf || Play.Menu.puzzleMenu.activeSelf);
