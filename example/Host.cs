@@ -80,9 +80,10 @@ public class Host
     {
         int dot = target.LastIndexOf('.');
         string name = target.Substring(0, dot), method = target.Substring(dot + 1);
-        var named = Transforms().Concat(Object.FindObjectsOfType<Transform>(true).Where(t => !t.gameObject.activeInHierarchy)).Where(t => t.name == name);
+        var active = Transforms();
+        var named = active.Concat(Object.FindObjectsOfType<Transform>(true).Where(t => !t.gameObject.activeInHierarchy)).Where(t => t.name == name);
         var candidates = named.SelectMany(t => new object[] { t.gameObject }.Concat(Components(t.gameObject)))
-            .Concat(Transforms().SelectMany(t => Components(t.gameObject)).Where(c => c.GetType().Name == name).Reverse());
+            .Concat(active.SelectMany(t => Components(t.gameObject)).Where(c => c.GetType().Name == name).Reverse());
         foreach (var candidate in candidates)
         {
             var m = candidate.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1));
@@ -94,7 +95,7 @@ public class Host
         throw new ArgumentException("Nothing on screen has " + target);
     }
 
-    static IEnumerable<Component> Components(GameObject go) => Object.FindObjectsOfType<Component>(true).Where(c => c.gameObject == go && c is not Transform);
+    static IEnumerable<Component> Components(GameObject go) => go.GetComponents<Component>().Where(c => c is not Transform);
 
     /// <summary>The active transforms in the order of the hierarchy.</summary>
     static List<Transform> Transforms()
@@ -168,25 +169,22 @@ public class Host
     {
         var screen = new StringBuilder();
         var transforms = Transforms();
-        var shown = transforms.Where(t => Shows(t) != null).ToList();
-        foreach (var t in transforms.Where(t => shown.Any(s => s == t || IsAncestor(t, s))))
+        var shows = transforms.ToDictionary(t => t, Shows);
+        var printed = new HashSet<Transform>();
+        foreach (var t in transforms.Where(t => shows[t] != null))
+            for (var p = t; p != null && printed.Add(p); p = p.parent) { }
+        var sameName = transforms.GroupBy(t => t.name).ToDictionary(g => g.Key, g => g.ToList());
+        foreach (var t in transforms.Where(printed.Contains))
         {
             int depth = 0;
             for (var p = t.parent; p != null; p = p.parent) depth++;
-            var same = transforms.Where(o => o.name == t.name).ToList();
-            screen.Append(' ', 2 * depth).Append(t.name).Append(same.Count > 1 ? "#" + same.IndexOf(t) : "").AppendLine(Shows(t));
+            var same = sameName[t.name];
+            screen.Append(' ', 2 * depth).Append(t.name).Append(same.Count > 1 ? "#" + same.IndexOf(t) : "").AppendLine(shows[t]);
         }
         var music = AudioManager.Instance.musicSource;
         var sound = AudioManager.Instance.effectsSource.lastOneShot;
         screen.Append($"[coins {MainMenuCotrol.totalCoins} | hints {MainMenuCotrol.numberOfHints} | music {(music.isPlaying ? music.clip.name : "none")}{(music.mute ? " (muted)" : "")} | last sound {sound?.name ?? "none"} | camera {Camera.main.transform.position} size {Camera.main.orthographicSize:0.##}]");
         return screen.ToString();
-    }
-
-    static bool IsAncestor(Transform ancestor, Transform t)
-    {
-        for (var p = t.parent; p != null; p = p.parent)
-            if (p == ancestor) return true;
-        return false;
     }
 
     static string Shows(Transform t)
