@@ -72,6 +72,7 @@ public class StartTests
     [InlineData(1, 2, "x2", 2, 7, 200)]
     [InlineData(1, 1, "x50", 1, 5, 250)]
     [InlineData(2, 3, "x1", 0, 6, 200)]
+    [InlineData(1, 7, "x1", 0, 6, 200)]
     public void DailyRewardGoesOnFromYesterdayElseStartsAgain(int daysSinceCollect, int streak, string shown, int checkmarks, int hints, int coins)
     {
         var last = (DayOfWeek)(((int)DateTime.Now.DayOfWeek - daysSinceCollect + 7) % 7);

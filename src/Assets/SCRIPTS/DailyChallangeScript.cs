@@ -107,7 +107,7 @@ public class DailyChallangeScript : MonoBehaviour {
 			checkmarks[i].SetActive(false);
 		}
 
-		if(reset){
+		if(reset || PlayerPrefs.GetInt("currentReward") >= rewards.Length){
 			PlayerPrefs.SetInt("currentReward",0);
 		}
 
