@@ -108,8 +108,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        static List<MonoBehaviour> Behaviours() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         static void LoadPendingScene()
         {

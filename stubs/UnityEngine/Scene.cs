@@ -30,7 +30,7 @@ namespace UnityEngine
         public float orthographicSize = 5;
 
         public static Camera main =>
-            Engine.objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            FindObjectsOfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera" && c.enabled);
 
         float UnitsPerPixel => 2 * orthographicSize / Screen.height;
 
@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             float nearest = float.MaxValue;
-            foreach (var box in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(b => b.enabled))
+            foreach (var box in Object.FindObjectsOfType<BoxCollider>().Where(b => b.enabled))
             {
                 var center = box.transform.TransformPoint(box.center);
                 var half = Vector3.Scale(box.size, box.transform.lossyScale) / 2;
