@@ -630,7 +630,7 @@ public class MainMenuCotrol : MonoBehaviour
 		}
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if (dailyRewardPanel != null)
+			if (dailyRewardPanel != null && dailyRewardPanel.activeSelf)
 			{
 				dailyRewardPanel.GetComponent<DailyChallangeScript>().CollectReward();
 				UnityEngine.Object.Destroy(dailyRewardPanel);
@@ -960,6 +960,7 @@ public class MainMenuCotrol : MonoBehaviour
 	public void AddHints()
 	{
 		numberOfHints += 10;
+		PlayerPrefs.SetInt("numberOfHints", numberOfHints);
 		hintsDisplay.text = numberOfHints.ToString();
 	}
 

@@ -34,7 +34,7 @@ public class StarControl : MonoBehaviour
         var currentPoints = PlayerPrefs.GetInt("currentPoints" + scene + this.gameObject.name);
         var overflow = 0;
         points -= currentPoints;
-        if (points > diff - currentPoints)
+        if (points >= diff - currentPoints)
         {
             overflow = points - (diff - currentPoints);
 
@@ -47,7 +47,7 @@ public class StarControl : MonoBehaviour
         float startFill = (float)currentPoints / (float)diff;
         fill.fillAmount = startFill;
 
-        if (overflow == 0)
+        if (points < diff - currentPoints)
         {
             PlayerPrefs.SetInt("currentPoints" + scene + this.gameObject.name, currentPoints + points);
             int counter = 0;
@@ -74,7 +74,7 @@ public class StarControl : MonoBehaviour
             {
                 counter += 1000;
                 MainMenuCotrol.Instance.RefreshPointsUntilNextStarDisplay();
-                fill.fillAmount = startFill + (((float)counter) / ((float)nonOverflow));
+                fill.fillAmount = startFill + (((float)counter) / ((float)diff));
                 yield return null;
             }
 

@@ -85,18 +85,22 @@ public class TextManager : MonoBehaviour
                 text = null;
                 key = null;
             }
-            else if (text == null)
+            else if (text == null && key2 != null)
             {
                 text = text2;
                 TextManager.textTable.Remove(key2);
                 TextManager.textTable.Add(key2, text);
             }
-            else
+            else if (key2 != null)
             {
                 text = text + "\n" + text2;
                 TextManager.textTable.Remove(key2);
                 TextManager.textTable.Add(key2, text);
             }
+        }
+        if (key != null && text != null)
+        {
+            TextManager.textTable.Add(key, text);
         }
         stringReader.Close();
         return true;
@@ -119,7 +123,7 @@ public class TextManager : MonoBehaviour
                     {
                         text = text.Replace("Daisy", "جوجو");
                     }
-                    else if(text.Contains("Charlie"))
+                    if(text.Contains("Charlie"))
                     {
                         text = text.Replace("Charlie", "دندش");
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -17,7 +16,6 @@ public static class Play
     {
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
         if (prefs != null) File.WriteAllText(PlayerPrefs.FilePath, prefs);
-        typeof(DailyChallangeScript).GetField("collected", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         PuzzleDragScript.usingHint = ScenesControl.hintActive = TextManager.isArabic = false;
         MainMenuCotrol.isIntroActive = MainMenuCotrol.isCarAnimOn = MainMenuCotrol.textAnimOn = false;
         UnityEngine.Purchasing.StoreStandIn.approves = AdManager.didFinishWatchingVideo = false;

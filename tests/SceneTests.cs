@@ -206,18 +206,20 @@ public class SceneTests
         Assert.False(Zoom.canZoom);
     }
 
-    [Fact]
-    public void AFullStarOverflowsIntoTheNext()
+    [Theory]
+    [InlineData(0, 130000, 50000)]
+    [InlineData(20000, 80000, 0)]
+    public void AFullStarOverflowsIntoTheNext(int starPoints, int won, int nextStarPoints)
     {
-        var host = Play.Start(Play.Returning(("0totalScenePoints", 20000)));
+        var host = Play.Start(Play.Returning(("0totalScenePoints", 20000), ("currentPoints0Star0", starPoints)));
         host.Run("press MainMenuCotrol.SelectScene 0");
-        Play.Menu.ShowSceneDoneMenu("0", 130000);
+        Play.Menu.ShowSceneDoneMenu("0", won);
         host.Run("wait 6");
-        Assert.Equal(150000, PlayerPrefs.GetInt("0totalScenePoints"));
+        Assert.Equal(20000 + won, PlayerPrefs.GetInt("0totalScenePoints"));
         Assert.Equal(1, PlayerPrefs.GetInt("0totalStars"));
         Assert.Equal(1, PlayerPrefs.GetInt("0Star0"));
-        Assert.Equal(50000, PlayerPrefs.GetInt("currentPoints0Star1"));
-        Assert.Equal(0.5f, Play.Menu.stars[1].fill.fillAmount, 3);
+        Assert.Equal(nextStarPoints, PlayerPrefs.GetInt("currentPoints0Star1"));
+        Assert.Equal(nextStarPoints / 100000f, Play.Menu.stars[1].fill.fillAmount, 3);
         Assert.Equal("AddingCoins", Play.LastSound);
     }
 }

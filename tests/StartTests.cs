@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -73,10 +74,11 @@ public class StartTests
     [InlineData(1, 1, "x50", 1, 5, 250)]
     [InlineData(2, 3, "x1", 0, 6, 200)]
     [InlineData(1, 7, "x1", 0, 6, 200)]
+    [InlineData(7, 3, "x1", 0, 6, 200)]
     public void DailyRewardGoesOnFromYesterdayElseStartsAgain(int daysSinceCollect, int streak, string shown, int checkmarks, int hints, int coins)
     {
-        var last = (DayOfWeek)(((int)DateTime.Now.DayOfWeek - daysSinceCollect + 7) % 7);
-        var host = Play.Start(Play.Prefs(("firstStartEver", 1), ("numberOfHints", 5), ("totalCoins", 200), ("lastCollect", last.ToString()), ("currentReward", streak)));
+        var last = DateTime.Today.AddDays(-daysSinceCollect);
+        var host = Play.Start(Play.Prefs(("firstStartEver", 1), ("numberOfHints", 5), ("totalCoins", 200), ("lastCollect", last.DayOfWeek.ToString()), ("lastCollectDate", last.ToBinary().ToString()), ("currentReward", streak)));
         var reward = Play.Menu.dailyRewardPanel.GetComponent<DailyChallangeScript>();
         Assert.Equal(shown, reward.rewardDisplay.text);
         Assert.Equal(checkmarks, reward.checkmarks.Count(c => c.activeSelf));
@@ -84,6 +86,7 @@ public class StartTests
         Assert.Equal(hints, MainMenuCotrol.numberOfHints);
         Assert.Equal(coins, MainMenuCotrol.totalCoins);
         Assert.Equal(DateTime.Now.DayOfWeek.ToString(), PlayerPrefs.GetString("lastCollect"));
+        Assert.Equal(DateTime.Today, DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("lastCollectDate"))));
         Assert.True(Play.Menu.dailyRewardPanel == null);
     }
 
@@ -156,6 +159,9 @@ public class StartTests
         Assert.Equal("Examination is in progress", TextManager.GetText("Examination is in progress"));
         Assert.Equal("no such key", TextManager.GetText("no such key"));
         Assert.Contains("Name#0: \"The Library\"", Host.Display());
+        File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", "local_test.txt"), "# a comment\n\nmsgid \"Lab\"\nmsgstr \"Labor\"\n\n");
+        Assert.True(TextManager.LoadLanguage("local_test"));
+        Assert.Equal("Labor", TextManager.GetText("Lab"));
     }
 
     [Fact]

@@ -10,11 +10,14 @@ public class DailyChallangeScript : MonoBehaviour {
 	public int[] rewards;
 
 	private int currentReward;
-	private static bool collected;
+	private bool collected;
     
 
     public void OnEnable(){
 		string dayCollected = PlayerPrefs.GetString("lastCollect");
+		if(PlayerPrefs.HasKey("lastCollectDate") && (DateTime.Today - DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("lastCollectDate")))).Days > 1){
+			dayCollected = string.Empty;
+		}
 
         if(!PlayerPrefs.HasKey("lastCollect")){
 			PlayerPrefs.SetString("lastCollect", (DateTime.Now.DayOfWeek - 1).ToString());
@@ -127,6 +130,7 @@ public class DailyChallangeScript : MonoBehaviour {
 		if(collected == false){
 			collected = true;
 			PlayerPrefs.SetString("lastCollect",System.DateTime.Now.DayOfWeek.ToString());
+			PlayerPrefs.SetString("lastCollectDate", DateTime.Today.ToBinary().ToString());
 		
 			if(rewards[currentReward] < 5){
 				MainMenuCotrol.Instance.AddHintsForDailyReward(rewards[currentReward]);
