@@ -238,7 +238,7 @@ public class MainMenuCotrol : MonoBehaviour
 
 	private bool finishedSecondTalk;
 
-	private int ctrl;
+	private int nextSceneToFinish;
 
 	private bool isArrest;
 
@@ -319,22 +319,22 @@ public class MainMenuCotrol : MonoBehaviour
 			return;
 		}
 		AdManager.ShowBanner();
-		int @int = PlayerPrefs.GetInt("noOfStarts");
-		if (@int >= 3)
+		int starts = PlayerPrefs.GetInt("noOfStarts");
+		if (starts >= 3)
 		{
 			if (PlayerPrefs.GetInt("rated") == 0)
 			{
 				rateMenu.SetActive(value: true);
 				dailyRewardPanel.SetActive(value: false);
 			}
-			@int = 0;
+			starts = 0;
 		}
 		else
 		{
 			dailyRewardPanel.SetActive(value: true);
-			@int++;
+			starts++;
 		}
-		PlayerPrefs.SetInt("noOfStarts", @int);
+		PlayerPrefs.SetInt("noOfStarts", starts);
 		PlayerPrefs.Save();
 	}
 
@@ -354,9 +354,9 @@ public class MainMenuCotrol : MonoBehaviour
 		tmpIntroObj.transform.SetParent(base.transform);
 		tmpIntroObj.transform.localScale = Vector3.one;
 		tmpIntroObj.transform.localPosition = Vector3.zero;
-		RectTransform component = tmpIntroObj.GetComponent<RectTransform>();
-		component.offsetMax = new Vector2(0f, 0f);
-		component.offsetMin = new Vector2(0f, 0f);
+		RectTransform rectTransform = tmpIntroObj.GetComponent<RectTransform>();
+		rectTransform.offsetMax = new Vector2(0f, 0f);
+		rectTransform.offsetMin = new Vector2(0f, 0f);
 		tmpIntroObj.GetComponent<IntroMenuScript>().DoIntroScene();
 	}
 
@@ -366,9 +366,9 @@ public class MainMenuCotrol : MonoBehaviour
 		tmpIntroObj.transform.SetParent(base.transform);
 		tmpIntroObj.transform.localScale = Vector3.one;
 		tmpIntroObj.transform.localPosition = Vector3.zero;
-		RectTransform component = tmpIntroObj.GetComponent<RectTransform>();
-		component.offsetMax = new Vector2(0f, 0f);
-		component.offsetMin = new Vector2(0f, 0f);
+		RectTransform rectTransform = tmpIntroObj.GetComponent<RectTransform>();
+		rectTransform.offsetMax = new Vector2(0f, 0f);
+		rectTransform.offsetMin = new Vector2(0f, 0f);
 		tmpIntroObj.GetComponent<IntroMenuScript>().DoTabletText();
 	}
 
@@ -378,9 +378,9 @@ public class MainMenuCotrol : MonoBehaviour
 		tmpIntroObj.transform.SetParent(base.transform);
 		tmpIntroObj.transform.localScale = Vector3.one;
 		tmpIntroObj.transform.localPosition = Vector3.zero;
-		RectTransform component = tmpIntroObj.GetComponent<RectTransform>();
-		component.offsetMax = new Vector2(0f, 0f);
-		component.offsetMin = new Vector2(0f, 0f);
+		RectTransform rectTransform = tmpIntroObj.GetComponent<RectTransform>();
+		rectTransform.offsetMax = new Vector2(0f, 0f);
+		rectTransform.offsetMin = new Vector2(0f, 0f);
 		tmpIntroObj.GetComponent<IntroMenuScript>().DoNewWitnessText();
 	}
 
@@ -390,9 +390,9 @@ public class MainMenuCotrol : MonoBehaviour
 		newZoomTutorial.transform.SetParent(base.transform);
 		newZoomTutorial.transform.localScale = Vector3.one;
 		newZoomTutorial.transform.localPosition = Vector3.zero;
-		RectTransform component = newZoomTutorial.GetComponent<RectTransform>();
-		component.offsetMax = new Vector2(0f, 0f);
-		component.offsetMin = new Vector2(0f, 0f);
+		RectTransform rectTransform = newZoomTutorial.GetComponent<RectTransform>();
+		rectTransform.offsetMax = new Vector2(0f, 0f);
+		rectTransform.offsetMin = new Vector2(0f, 0f);
 	}
 
 	public void ShowDragTutorial()
@@ -405,20 +405,20 @@ public class MainMenuCotrol : MonoBehaviour
 
 	public void RESETPROGRESS()
 	{
-		int @int = PlayerPrefs.GetInt("numberOfHints");
-		int int2 = PlayerPrefs.GetInt("totalCoins");
-		int int3 = PlayerPrefs.GetInt("rated");
-		string @string = PlayerPrefs.GetString("UsedLanguage");
+		int hints = PlayerPrefs.GetInt("numberOfHints");
+		int coins = PlayerPrefs.GetInt("totalCoins");
+		int rated = PlayerPrefs.GetInt("rated");
+		string language = PlayerPrefs.GetString("UsedLanguage");
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("numberOfHints", @int);
-		PlayerPrefs.SetInt("totalCoins", int2);
-		PlayerPrefs.SetInt("rated", int3);
-		PlayerPrefs.SetString("UsedLanguage", @string);
+		PlayerPrefs.SetInt("numberOfHints", hints);
+		PlayerPrefs.SetInt("totalCoins", coins);
+		PlayerPrefs.SetInt("rated", rated);
+		PlayerPrefs.SetString("UsedLanguage", language);
 		PlayerPrefs.Save();
 		SceneManager.LoadScene(0);
 		settingsMenu.SetActive(value: false);
 		resetProgressPanel.SetActive(value: false);
-		TextManager.InitAfterResetProgress(@string);
+		TextManager.InitAfterResetProgress(language);
 	}
 
 	public void DontRESETPROGRESS()
@@ -502,35 +502,35 @@ public class MainMenuCotrol : MonoBehaviour
 
 	public void BuyHints(int purchase)
 	{
-		int num = 0;
-		int num2 = 0;
+		int hints = 0;
+		int price = 0;
 		switch (purchase)
 		{
 		case 0:
-			num = 1;
-			num2 = 30;
+			hints = 1;
+			price = 30;
 			break;
 		case 1:
-			num = 2;
-			num2 = 50;
+			hints = 2;
+			price = 50;
 			break;
 		case 2:
-			num = 3;
-			num2 = 70;
+			hints = 3;
+			price = 70;
 			break;
 		case 3:
-			num = 5;
-			num2 = 120;
+			hints = 5;
+			price = 120;
 			break;
 		}
-		if (totalCoins >= num2)
+		if (totalCoins >= price)
 		{
-			RemoveCoins(num2);
-			numberOfHints += num;
+			RemoveCoins(price);
+			numberOfHints += hints;
 			PlayerPrefs.SetInt("numberOfHints", numberOfHints);
 			hintsDisplay.text = numberOfHints.ToString();
 			puzzleHintDisplay.text = numberOfHints.ToString();
-			AwardAfterVideoOrPurchase(CoinAwardEnum.HintsBought, num);
+			AwardAfterVideoOrPurchase(CoinAwardEnum.HintsBought, hints);
 			RefreshCoinsDisplays();
 		}
 		else
@@ -587,12 +587,12 @@ public class MainMenuCotrol : MonoBehaviour
 		{
 			textAnimOn = true;
 			int charC = s.Length;
-			int ctrl = 0;
+			int charIndex = 0;
 			text.text = string.Empty;
-			while (ctrl < charC && text != null)
+			while (charIndex < charC && text != null)
 			{
-				text.text += s[ctrl];
-				ctrl++;
+				text.text += s[charIndex];
+				charIndex++;
 				yield return oneFrame;
 				yield return oneFrame;
 			}
@@ -761,7 +761,7 @@ public class MainMenuCotrol : MonoBehaviour
 		sceneDoneMenu.SetActive(value: true);
 		counter = 0;
 		pointsWonDisplay.text = string.Empty;
-		int num = PlayerPrefs.GetInt(sceneID + "totalScenePoints");
+		int totalScenePoints = PlayerPrefs.GetInt(sceneID + "totalScenePoints");
 		for (int i = 0; i < stars.Length; i++)
 		{
 			stars[i].gameObject.SetActive(value: false);
@@ -771,10 +771,10 @@ public class MainMenuCotrol : MonoBehaviour
 		{
 			stars[j].gameObject.SetActive(value: true);
 		}
-		int startingPoints = (num += pointsWon);
-		stars[0].AddPoints(sceneID, startingPoints);
+		totalScenePoints += pointsWon;
+		stars[0].AddPoints(sceneID, totalScenePoints);
 		AudioManager.Instance.PlayAddingCoinsSound();
-		PlayerPrefs.SetInt(sceneID + "totalScenePoints", num);
+		PlayerPrefs.SetInt(sceneID + "totalScenePoints", totalScenePoints);
 		AudioManager.Instance.PlayMyAudio(BgMusicEnum.MainMenu);
 	}
 
@@ -797,24 +797,24 @@ public class MainMenuCotrol : MonoBehaviour
 		}
 		for (int j = 0; j < sceneButtons.Length; j++)
 		{
-			Transform child = sceneButtons[j].transform.GetChild(2);
-			int @int = PlayerPrefs.GetInt(j + "phase");
-			if (@int == 0)
+			Transform phaseMarks = sceneButtons[j].transform.GetChild(2);
+			int phase = PlayerPrefs.GetInt(j + "phase");
+			if (phase == 0)
 			{
-				child.gameObject.SetActive(value: false);
+				phaseMarks.gameObject.SetActive(value: false);
 			}
 			else
 			{
-				child.gameObject.SetActive(value: true);
-				for (int k = 0; k < child.childCount; k++)
+				phaseMarks.gameObject.SetActive(value: true);
+				for (int k = 0; k < phaseMarks.childCount; k++)
 				{
-					if (k < @int)
+					if (k < phase)
 					{
-						child.GetChild(k).gameObject.SetActive(value: true);
+						phaseMarks.GetChild(k).gameObject.SetActive(value: true);
 					}
 					else
 					{
-						child.GetChild(k).gameObject.SetActive(value: false);
+						phaseMarks.GetChild(k).gameObject.SetActive(value: false);
 					}
 				}
 			}
@@ -870,7 +870,7 @@ public class MainMenuCotrol : MonoBehaviour
 		{
 			evidenceDisplays[j].transform.parent.gameObject.SetActive(value: true);
 		}
-		int num = PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "totalStars");
+		int totalStars = PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "totalStars");
 		for (int k = 0; k < currentActiveSceneData.mainEvidences.Count; k++)
 		{
 			if (PlayerPrefs.GetInt(currentActiveSceneData.sceneID + currentActiveSceneData.mainEvidences[k].evidence.name) != 1)
@@ -918,7 +918,7 @@ public class MainMenuCotrol : MonoBehaviour
 			checkMarks[k].sprite = starSprite;
 			if (k == currentActiveSceneData.mainEvidences.Count - 1)
 			{
-				if (num > 0)
+				if (totalStars > 0)
 				{
 					continueButton.SetActive(value: false);
 				}
@@ -927,7 +927,7 @@ public class MainMenuCotrol : MonoBehaviour
 					continueButton.SetActive(value: true);
 				}
 			}
-			else if (num > 0)
+			else if (totalStars > 0)
 			{
 				continueButton.SetActive(value: false);
 			}
@@ -973,8 +973,8 @@ public class MainMenuCotrol : MonoBehaviour
 	public bool StartAnalysis(string evidenceName)
 	{
 		AdManager.ShowInterstitial();
-		int num = PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "totalStars");
-		totalStarsDisplay.text = num.ToString();
+		int totalStars = PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "totalStars");
+		totalStarsDisplay.text = totalStars.ToString();
 		afterAnalysisHolder.SetActive(value: false);
 		MainEvidence mainEvidence = null;
 		for (int i = 0; i < currentActiveSceneData.mainEvidences.Count; i++)
@@ -987,15 +987,15 @@ public class MainMenuCotrol : MonoBehaviour
 			}
 		}
 		Debug.Log(evidenceName);
-		if (num >= 1)
+		if (totalStars >= 1)
 		{
 			Debug.Log("ANALYSIS STARTED : " + mainEvidence.evidence.name);
 			Debug.Log("TOTAL STARS: " + PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "totalStars"));
-			num--;
-			PlayerPrefs.SetInt(currentActiveSceneData.sceneID + "totalStars", num);
+			totalStars--;
+			PlayerPrefs.SetInt(currentActiveSceneData.sceneID + "totalStars", totalStars);
 			PlayerPrefs.SetString("EvidenceOnAnalysis", mainEvidence.evidence.name);
 			PlayerPrefs.SetString("itemToTalkAbout", mainEvidence.evidence.name);
-			totalStarsDisplay.text = num.ToString();
+			totalStarsDisplay.text = totalStars.ToString();
 			SetTimers(isWitness: false);
 			ShowAnalysisMenu();
 			PlayerPrefs.Save();
@@ -1012,14 +1012,12 @@ public class MainMenuCotrol : MonoBehaviour
 		if (isWitness)
 		{
 			finishTime = DateTime.Now + new TimeSpan(0, 30, 0);
-			string value = finishTime.ToBinary().ToString();
-			PlayerPrefs.SetString("analisysFinishTime", value);
+			PlayerPrefs.SetString("analisysFinishTime", finishTime.ToBinary().ToString());
 		}
 		else
 		{
 			finishTime = DateTime.Now + new TimeSpan(0, 40, 0);
-			string value2 = finishTime.ToBinary().ToString();
-			PlayerPrefs.SetString("analisysFinishTime", value2);
+			PlayerPrefs.SetString("analisysFinishTime", finishTime.ToBinary().ToString());
 		}
 		CancelInvoke("TimerTick");
 	}
@@ -1032,13 +1030,13 @@ public class MainMenuCotrol : MonoBehaviour
 		}
 		AdManager.CheckIfVideoAvailable();
 		CancelInvoke("TimerTick");
-		string @string = PlayerPrefs.GetString("EvidenceOnAnalysis");
+		string evidenceName = PlayerPrefs.GetString("EvidenceOnAnalysis");
 		analysisMenu.SetActive(value: true);
 		analysisHolder.SetActive(value: true);
 		blackBg.SetActive(value: true);
 		for (int i = 0; i < currentActiveSceneData.mainEvidences.Count; i++)
 		{
-			if (@string == currentActiveSceneData.mainEvidences[i].evidence.name)
+			if (evidenceName == currentActiveSceneData.mainEvidences[i].evidence.name)
 			{
 				evidenceDisplay.sprite = currentActiveSceneData.mainEvidences[i].evidence.GetComponent<SpriteRenderer>().sprite;
 				priceDisplay.text = currentActiveSceneData.mainEvidences[i].analysisPrice.ToString();
@@ -1058,11 +1056,8 @@ public class MainMenuCotrol : MonoBehaviour
 				break;
 			}
 		}
-		string @string2 = PlayerPrefs.GetString("analisysFinishTime");
-		long dateData = Convert.ToInt64(@string2);
-		finishTime = DateTime.FromBinary(dateData);
-		int num = finishTime.CompareTo(DateTime.Now);
-		if (num <= 0)
+		finishTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("analisysFinishTime")));
+		if (finishTime.CompareTo(DateTime.Now) <= 0)
 		{
 			FinishAnalyse();
 			PlayerPrefs.DeleteKey("EvidenceOnAnalysis");
@@ -1096,13 +1091,13 @@ public class MainMenuCotrol : MonoBehaviour
 		afterAnalysisHolder.SetActive(value: true);
 		tapToContinueAfterTalk.SetActive(value: false);
 		blackBg.SetActive(value: false);
-		string @string = PlayerPrefs.GetString("itemToTalkAbout");
+		string evidenceName = PlayerPrefs.GetString("itemToTalkAbout");
 		finishedSecondTalk = false;
 		PlayerPrefs.DeleteKey("itemToTalkAbout");
-		Debug.Log(@string);
+		Debug.Log(evidenceName);
 		for (int i = 0; i < currentActiveSceneData.mainEvidences.Count; i++)
 		{
-			if (@string == currentActiveSceneData.mainEvidences[i].evidence.name)
+			if (evidenceName == currentActiveSceneData.mainEvidences[i].evidence.name)
 			{
 				Debug.Log("GOT EVIDENCE TO TALK ABOUT :" + currentActiveSceneData.mainEvidences[i].evidence.name);
 				evidenceToTalkAbout = currentActiveSceneData.mainEvidences[i];
@@ -1184,15 +1179,15 @@ public class MainMenuCotrol : MonoBehaviour
 
 	public void FinishAnalyse()
 	{
-		int @int = PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "phase");
-		PlayerPrefs.SetInt(currentActiveSceneData.mainEvidences[@int].evidence.name + "Analysed", 1);
+		int phase = PlayerPrefs.GetInt(currentActiveSceneData.sceneID + "phase");
+		PlayerPrefs.SetInt(currentActiveSceneData.mainEvidences[phase].evidence.name + "Analysed", 1);
 		PlayerPrefs.DeleteKey("EvidenceOnAnalysis");
-		@int++;
-		PlayerPrefs.SetInt(currentActiveSceneData.sceneID + "phase", @int);
-		if (@int < currentActiveSceneData.mainEvidences.Count && currentActiveSceneData.mainEvidences[@int].evidence.name.StartsWith("Witness"))
+		phase++;
+		PlayerPrefs.SetInt(currentActiveSceneData.sceneID + "phase", phase);
+		if (phase < currentActiveSceneData.mainEvidences.Count && currentActiveSceneData.mainEvidences[phase].evidence.name.StartsWith("Witness"))
 		{
 			Debug.Log("NEXT ONE IS WITNESS");
-			PlayerPrefs.SetInt(currentActiveSceneData.sceneID + currentActiveSceneData.mainEvidences[@int].evidence.name, 1);
+			PlayerPrefs.SetInt(currentActiveSceneData.sceneID + currentActiveSceneData.mainEvidences[phase].evidence.name, 1);
 			PlayerPrefs.SetInt("TalkAboutWitness", 1);
 		}
 		TalkAboutEvidence();
@@ -1201,9 +1196,8 @@ public class MainMenuCotrol : MonoBehaviour
 	private void TimerTick()
 	{
 		timer = finishTime.Subtract(DateTime.Now);
-		int num = finishTime.CompareTo(DateTime.Now);
 		timerDisplay.text = $"{timer.Hours:00}:{timer.Minutes:00}:{timer.Seconds:00}";
-		if (num <= 0)
+		if (finishTime.CompareTo(DateTime.Now) <= 0)
 		{
 			FinishAnalyse();
 			CancelInvoke("TimerTick");
@@ -1218,13 +1212,13 @@ public class MainMenuCotrol : MonoBehaviour
 
 	public void FinishSceneBruteForce()
 	{
-		PlayerPrefs.SetInt("sceneFinished" + ctrl, 1);
-		SceneData component = scenePrefabs[ctrl].GetComponent<SceneData>();
-		for (int i = 0; i < component.mainEvidences.Count; i++)
+		PlayerPrefs.SetInt("sceneFinished" + nextSceneToFinish, 1);
+		SceneData sceneData = scenePrefabs[nextSceneToFinish].GetComponent<SceneData>();
+		for (int i = 0; i < sceneData.mainEvidences.Count; i++)
 		{
-			PlayerPrefs.SetInt(component.mainEvidences[i].evidence.name + "Analysed", 1);
+			PlayerPrefs.SetInt(sceneData.mainEvidences[i].evidence.name + "Analysed", 1);
 		}
-		ctrl++;
+		nextSceneToFinish++;
 		PlayerPrefs.Save();
 		UnlockScenes();
 	}
