@@ -47,7 +47,7 @@ public class TextManager : MonoBehaviour
             TextManager.textTable = null;
             return false;
         }
-        string path = "Languages/" + filename + string.Empty;
+        string path = "Languages/" + filename;
         isArabic=false;
         if(filename == "local_ar")
         {
@@ -65,19 +65,19 @@ public class TextManager : MonoBehaviour
         TextManager.textTable.Clear();
         StringReader stringReader = new StringReader(textAsset.text);
         string key = null;
-        string key2 = null;
+        string lastKey = null;
         string text = null;
-        string text2;
-        while ((text2 = stringReader.ReadLine()) != null)
+        string line;
+        while ((line = stringReader.ReadLine()) != null)
         {
-            if (text2.StartsWith("msgid \""))
+            if (line.StartsWith("msgid \""))
             {
-                key = text2.Substring(7, text2.Length - 8);
-                key2 = key;
+                key = line.Substring(7, line.Length - 8);
+                lastKey = key;
             }
-            else if (text2.StartsWith("msgstr \""))
+            else if (line.StartsWith("msgstr \""))
             {
-                text = text2.Substring(8, text2.Length - 9);
+                text = line.Substring(8, line.Length - 9);
             }
             else if (key != null && text != null)
             {
@@ -85,17 +85,17 @@ public class TextManager : MonoBehaviour
                 text = null;
                 key = null;
             }
-            else if (text == null && key2 != null)
+            else if (text == null && lastKey != null)
             {
-                text = text2;
-                TextManager.textTable.Remove(key2);
-                TextManager.textTable.Add(key2, text);
+                text = line;
+                TextManager.textTable.Remove(lastKey);
+                TextManager.textTable.Add(lastKey, text);
             }
-            else if (key2 != null)
+            else if (lastKey != null)
             {
-                text = text + "\n" + text2;
-                TextManager.textTable.Remove(key2);
-                TextManager.textTable.Add(key2, text);
+                text = text + "\n" + line;
+                TextManager.textTable.Remove(lastKey);
+                TextManager.textTable.Add(lastKey, text);
             }
         }
         if (key != null && text != null)
