@@ -44,7 +44,7 @@ public class StarControl : MonoBehaviour
             PlayerPrefs.Save();
 
         }
-        float startFill = (float)currentPoints / (float)diff;
+        float startFill = (float)currentPoints / diff;
         fill.fillAmount = startFill;
 
         if (points < diff - currentPoints)
@@ -56,7 +56,7 @@ public class StarControl : MonoBehaviour
             {
                 counter += 1000;
                 MainMenuCotrol.Instance.RefreshPointsUntilNextStarDisplay();
-                fill.fillAmount = startFill + (((float)counter) / ((float)diff));
+                fill.fillAmount = startFill + (float)counter / diff;
                 yield return null;
             }
 
@@ -74,7 +74,7 @@ public class StarControl : MonoBehaviour
             {
                 counter += 1000;
                 MainMenuCotrol.Instance.RefreshPointsUntilNextStarDisplay();
-                fill.fillAmount = startFill + (((float)counter) / ((float)diff));
+                fill.fillAmount = startFill + (float)counter / diff;
                 yield return null;
             }
 
