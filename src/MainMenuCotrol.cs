@@ -405,20 +405,20 @@ public class MainMenuCotrol : MonoBehaviour
 
 	public void RESETPROGRESS()
 	{
-		int hints = PlayerPrefs.GetInt("numberOfHints");
-		int coins = PlayerPrefs.GetInt("totalCoins");
-		int rated = PlayerPrefs.GetInt("rated");
-		string language = PlayerPrefs.GetString("UsedLanguage");
+		int savedHints = PlayerPrefs.GetInt("numberOfHints");
+		int savedCoins = PlayerPrefs.GetInt("totalCoins");
+		int savedRated = PlayerPrefs.GetInt("rated");
+		string savedLanguage = PlayerPrefs.GetString("UsedLanguage");
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("numberOfHints", hints);
-		PlayerPrefs.SetInt("totalCoins", coins);
-		PlayerPrefs.SetInt("rated", rated);
-		PlayerPrefs.SetString("UsedLanguage", language);
+		PlayerPrefs.SetInt("numberOfHints", savedHints);
+		PlayerPrefs.SetInt("totalCoins", savedCoins);
+		PlayerPrefs.SetInt("rated", savedRated);
+		PlayerPrefs.SetString("UsedLanguage", savedLanguage);
 		PlayerPrefs.Save();
 		SceneManager.LoadScene(0);
 		settingsMenu.SetActive(value: false);
 		resetProgressPanel.SetActive(value: false);
-		TextManager.InitAfterResetProgress(language);
+		TextManager.InitAfterResetProgress(savedLanguage);
 	}
 
 	public void DontRESETPROGRESS()
